@@ -742,4 +742,73 @@ namespace Jalnora.Security.API
 		protected bool[] P000L22_ncolumnname ;
 	}
 
+	public class reorg__default : IDataStoreHelper
+	{
+		public CursorDef[] getCursors( )
+		{
+			return new CursorDef[] {
+			    new CursorDef("P00012", "SELECT COUNT(*) FROM RoleAppTypePrmProp ")
+			   ,new CursorDef("P00023", "SELECT COUNT(*) FROM AppMenuProp ")
+			   ,new CursorDef("P00034", "SELECT COUNT(*) FROM AppMenuOptionProp ")
+			   ,new CursorDef("P00045", "SELECT COUNT(*) FROM RoleProp ")
+			   ,new CursorDef("P00056", "SELECT COUNT(*) FROM ApplicationProp ")
+			   ,new CursorDef("P00067", "SELECT COUNT(*) FROM RepositoryProp ")
+			   ,new CursorDef("P00078", "SELECT COUNT(*) FROM \"User\" ")
+			   ,new CursorDef("P00089", "SELECT COUNT(*) FROM UserAtt ")
+			   ,new CursorDef("P000910", "SELECT COUNT(*) FROM UserAttMultiValue ")
+			   ,new CursorDef("P000A11", "SELECT COUNT(*) FROM AuthenticationTypeProp ")
+			   ,new CursorDef("P000B12", "SELECT COUNT(*) FROM AppPermissionProp ")
+			   ,new CursorDef("P000C13", "SELECT COUNT(*) FROM RoleAppPrmProp ")
+			   ,new CursorDef("P000D14", "SELECT COUNT(*) FROM UserAppPrmProp ")
+			   ,new CursorDef("P000E15", "SELECT COUNT(*) FROM SecurityPolicyProp ")
+			   ,new CursorDef("P000F16", "SELECT COUNT(*) FROM UserMemAppRoleProp ")
+			   ,new CursorDef("P000G17", "SELECT COUNT(*) FROM UserMemRoleProp ")
+			   ,new CursorDef("P000H18", "SELECT COUNT(*) FROM EventSuscriptionProp ")
+			   ,new CursorDef("P000I19", "SELECT COUNT(*) FROM UserRepositoryProp ")
+			   ,new CursorDef("P000J20", "SELECT TABLE_NAME, OWNER FROM ALL_TABLES WHERE (UPPER(TABLE_NAME) = UPPER(:sTableName)) AND (UPPER(OWNER) = UPPER(:sMySchemaName)) ")
+			   ,new CursorDef("P000K21", "SELECT VIEW_NAME, OWNER FROM ALL_VIEWS WHERE (UPPER(VIEW_NAME) = UPPER(:sTableName)) AND (UPPER(OWNER) = UPPER(:sMySchemaName)) ")
+			   ,new CursorDef("P000L22", "SELECT TABLE_NAME, OWNER, COLUMN_NAME FROM ALL_TAB_COLUMNS WHERE (UPPER(TABLE_NAME) = UPPER(:sTableName)) AND (UPPER(OWNER) = UPPER(:sMySchemaName)) AND (UPPER(COLUMN_NAME) = UPPER(:sMyColumnName)) ")
+			};
+		}
+
+		public void getResults( int cursor ,
+		                        IFieldGetter rslt ,
+		                        Object[] buf )
+		{
+			switch ( cursor )
+			{
+				case 0 :
+				case 1 :
+				case 2 :
+				case 3 :
+				case 4 :
+				case 5 :
+				case 6 :
+				case 7 :
+				case 8 :
+				case 9 :
+				case 10 :
+				case 11 :
+				case 12 :
+				case 13 :
+				case 14 :
+				case 15 :
+				case 16 :
+				case 17 :
+					((int[]) buf[0])[0] = rslt.getInt(1);
+					return;
+				case 18 :
+				case 19 :
+					((string[]) buf[0])[0] = rslt.getVarchar(1);
+					((string[]) buf[1])[0] = rslt.getVarchar(2);
+					return;
+				case 20 :
+					((string[]) buf[0])[0] = rslt.getVarchar(1);
+					((string[]) buf[1])[0] = rslt.getVarchar(2);
+					((string[]) buf[2])[0] = rslt.getVarchar(3);
+					return;
+			}
+		}
+	}
+
 }
