@@ -18,7 +18,7 @@ namespace GeneXus.Reorg
 
 		protected IGxContext context;
 		protected bool IsMain;
-		public string CheckError;
+		internal string CheckError;
 		internal readonly Dictionary<int, string> Messages = new Dictionary<int, string>();
 
 		protected GXReorganization()
